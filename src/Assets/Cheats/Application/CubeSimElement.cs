@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Quatabex.Application {
+    public class CubeSimElement : MonoBehaviour {
+
+        public CubeSimApplication app {
+            get { return FindObjectOfType<CubeSimApplication>(); }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+using UnityEngine.UI;
+using static Quatabex.Components.UtilityFunctions.UtilityFunctionsComponent;
+namespace Quatabex.Application {
+    public class StartingSceneController : MonoBehaviour {
+        public CanvasGroup startMenu;
+        public CanvasGroup controlsMenu;
+        public CanvasGroup settingsMenu;
+
+        public int currentUiDepth;
+
+        void Start() {
+            BackBtn();
+            currentUiDepth = 0;
+            GetComponents<Button>();
+        }
+
+        void Update() {
+            if (Input.GetKey(KeyCode.Escape) && currentUiDepth == 1) {
+                BackBtn();
+            }
+        }
+
+        public void CloseControlsMenu() {
+            DisableCanvasGroup(controlsMenu);
+        }
+
+        public void OpenSettingsMenu() {
+            EnableCanvasGroup(settingsMenu);
+            currentUiDepth++;
+        }
+
+        public void CloseSettingsMenu() {
+            DisableCanvasGroup(settingsMenu);
+        }
+
+        public void OpenStartMenu() {
+            EnableCanvasGroup(startMenu);
+        }
+
+        public void CloseStartMenu() {
+            DisableCanvasGroup(startMenu);
+        }
+
+        public void BackBtn() {
+            currentUiDepth--;
+            CloseControlsMenu();
+            CloseSettingsMenu();
+            OpenStartMenu();
+        }
+
+        public void ExitProgram() {
+            UnityEngine.Application.Quit();
+        }      
+    }
+}
