@@ -483,7 +483,7 @@ namespace Quatabex.EnterStates
     public class EnterStatesModel : CubeSimElement
     {
         public EnterStatesLoadableStateModel? selectedModel;
-        public string filename = "savedStates.txt";
+        public string filename = "/savedStates.txt";
         public List<EnterStatesLoadableStateModel> enterStatesLoadableStateModels = new List<EnterStatesLoadableStateModel>();
         public string[] defaultSaves = new string[]
         {

@@ -22,24 +22,24 @@ namespace Quatabex.Application {
         }
 
         public void CloseControlsMenu() {
-            DisableCanvasGroup(controlsMenu);
+            controlsMenu.DisableCanvasGroup();
         }
 
         public void OpenSettingsMenu() {
-            EnableCanvasGroup(settingsMenu);
+            settingsMenu.EnableCanvasGroup();
             currentUiDepth++;
         }
 
         public void CloseSettingsMenu() {
-            DisableCanvasGroup(settingsMenu);
+            settingsMenu.DisableCanvasGroup();
         }
 
         public void OpenStartMenu() {
-            EnableCanvasGroup(startMenu);
+            startMenu.EnableCanvasGroup();
         }
 
         public void CloseStartMenu() {
-            DisableCanvasGroup(startMenu);
+            startMenu.DisableCanvasGroup();
         }
 
         public void BackBtn() {

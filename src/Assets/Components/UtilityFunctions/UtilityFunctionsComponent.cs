@@ -48,7 +48,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// </summary>
         /// <param name="text"></param>
         /// <returns>Result of the given expression</returns>
-        public static double CheckForExpression(string text) {
+        public static double CheckForExpression(this string text) {
             double result = 0;
             //Regex whether sqrt function is given or not
             Regex rgx = new Regex("[Ss]qrt\\([0-9]+[\\+\\-\\*\\/]*[0-9]*\\)");
@@ -97,7 +97,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Fade a text to alpha 1
         /// </summary>
         /// <param name="text"></param>
-        public static void ShowText(Text text) {
+        public static void ShowText(this Text text) {
             Color tempcolor = text.color;
             tempcolor.a = 1f;
             text.color = tempcolor;
@@ -106,7 +106,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Fade a text to alpha 0
         /// </summary>
         /// <param name="text"></param>
-        public static void HideText(Text text) {
+        public static void HideText(this Text text) {
             Color tempcolor = text.color;
             tempcolor.a = 0f;
             text.color = tempcolor;
@@ -115,7 +115,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Hide a whole collection of UI-Elements
         /// </summary>
         /// <param name="group"></param>
-        public static void DisableCanvasGroup(CanvasGroup group) {
+        public static void DisableCanvasGroup(this CanvasGroup group) {
             if (group != null) {
                 group.alpha = 0f;
                 group.interactable = false;
@@ -126,7 +126,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Show a whole collection of UI-Elements
         /// </summary>
         /// <param name="group"></param>
-        public static void EnableCanvasGroup(CanvasGroup group) {
+        public static void EnableCanvasGroup(this CanvasGroup group) {
             if (group != null) {
                 group.alpha = 1f;
                 group.interactable = true;
@@ -137,7 +137,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Fade a button to alpha 0.5 and set interactable off
         /// </summary>
         /// <param name="btn"></param>
-        public static void DisableBtn(Button btn) {
+        public static void DisableBtn(this Button btn) {
             Color tempcolor = btn.image.color;
             tempcolor.a = 0.5f;
             btn.image.color = tempcolor;
@@ -156,7 +156,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Fade a button to alpha 1 and set interactable on
         /// </summary>
         /// <param name="btn"></param>
-        public static void EnableBtn(Button btn) {
+        public static void EnableBtn(this Button btn) {
             Color tempcolor = btn.image.color;
             tempcolor.a = 1f;
             btn.image.color = tempcolor;
@@ -180,21 +180,21 @@ namespace Quatabex.Components.UtilityFunctions {
         /// Change the color of a button to green
         /// </summary>
         /// <param name="btn"></param>
-        public static void ColorIndicatorBtnClickable(Button btn) {
+        public static void ColorIndicatorBtnClickable(this Button btn) {
             btn.image.color = Color.green;
         }
         /// <summary>
         /// Change the color of a button to red
         /// </summary>
         /// <param name="btn"></param>
-        public static void ColorIndicatorBtnNotClickable(Button btn) {
+        public static void ColorIndicatorBtnNotClickable(this Button btn) {
             btn.image.color = new Color(255.0f / 255.0f, 56.0f / 255.0f, 53.0f / 255.0f);
         }
         /// <summary>
         /// Reset the color of a button
         /// </summary>
         /// <param name="btn"></param>
-        public static void RemoveColorIndicator(Button btn) {
+        public static void RemoveColorIndicator(this Button btn) {
             btn.image.color = Color.white;
         }
         /// <summary>
@@ -203,7 +203,7 @@ namespace Quatabex.Components.UtilityFunctions {
         /// <param name="number"></param>
         /// <param name="NQbits"></param>
         /// <returns>Returns the binary representation as string</returns>
-        public static string IntAsBinary(int number, uint NQbits) {
+        public static string IntAsBinary(this int number, uint NQbits) {
             string returnvalue = "";
             for (int i = 32 - ((int)NQbits - 1); i <= 32; i++) {
                 uint bit = ReadBitFromUnsignedInt((uint)number, (byte)i);

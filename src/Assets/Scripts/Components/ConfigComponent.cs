@@ -11,7 +11,7 @@ public class ConfigComponent : CubeSimElement
 {
     
 
-    private string configFileName = "config.txt";
+    private string configFileName = "/config.txt";
     public string[] configFileContent;
     public string exportPath;
 

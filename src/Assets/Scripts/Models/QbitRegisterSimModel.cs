@@ -50,7 +50,7 @@ namespace Quatabex.QuantumRegisterSimulation
 
 
         #region public methods
-        public void RecreateObject(uint nQbits, uint mode, double[] inputArr=null, bool keepCircuit=false){
+        public void RecreateObject(uint nQbits, uint mode=MODE_BALANCED, double[] inputArr=null, bool keepCircuit=false){
             NQbits = nQbits;
             app.view.informationView.mainUINQbitsText.text = NQbits.ToString();
             CurrentInputMode = mode;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Quatabex.Application;
 using UnityEngine.UI;
 using Quatabex.Components.UtilityFunctions;
-using Quatabex.Components.Visuals;
 
 namespace Quatabex.Transformations
 {
