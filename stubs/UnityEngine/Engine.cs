@@ -98,8 +98,14 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>a folder of this machine; tests may point it elsewhere</summary>
-        public static string persistentDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Quatabex");
+        private static string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Quatabex");
+
+        /// <summary>a folder of this machine, made where missing; tests may point it elsewhere</summary>
+        public static string persistentDataPath
+        {
+            get => Directory.CreateDirectory(dataFolder).FullName.TrimEnd('/');
+            set => dataFolder = value;
+        }
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/');
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 

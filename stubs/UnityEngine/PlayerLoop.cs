@@ -69,6 +69,7 @@ namespace UnityEngine
             var behaviours = ActiveBehaviours().ToList();
             foreach (var b in behaviours.Where(b => !b.started))
             {
+                if (!b.gameObject.activeInHierarchy || b.destroyed) continue;
                 b.started = true;
                 Call(b, "Start");
             }
