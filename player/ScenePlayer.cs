@@ -25,6 +25,7 @@ namespace Quatabex.Player
 
         public void Start(string scene)
         {
+            PlayerLoop.quitRequested = false;
             PlayerLoop.LoadScene(scene);
             RunFrames(1);
         }

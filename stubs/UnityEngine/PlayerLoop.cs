@@ -28,7 +28,7 @@ namespace UnityEngine
         public static string activeScene { get; private set; } = "";
         public static double time { get; private set; }
         public static int frameCount { get; private set; }
-        public static bool quitRequested { get; internal set; }
+        public static bool quitRequested { get; set; }
 
         /// <summary>replaces the scene at once: what DontDestroyOnLoad kept stays</summary>
         public static void LoadScene(string name)
