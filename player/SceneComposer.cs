@@ -64,11 +64,11 @@ namespace Quatabex.Player
             Fill(scripts[typeof(CubeSimView)]);
             Fill(app);
 
-            var states = app.model.cubeModel.states;
-            for (int i = 0; i < states.Length; i++)
+            var vertices = app.model.cubeModel.states;
+            for (int i = 0; i < vertices.Length; i++)
             {
-                states[i].name = "Vertex " + Convert.ToString(i, 2).PadLeft(3, '0');
-                states[i].transform.SetParent(cube.vertices.transform);
+                vertices[i].name = "Vertex " + Convert.ToString(i, 2).PadLeft(3, '0');
+                vertices[i].transform.SetParent(cube.vertices.transform);
             }
 
             GameObject.Find("enterQbitsController").name = "Enter qbits controller";
@@ -78,7 +78,12 @@ namespace Quatabex.Player
             {
                 fields[i].name = "Qbit " + (i / 2 + 1) + " Amplitude " + (i % 2 == 0 ? "Alpha" : "Beta");
             }
-            app.view.enterStatesView.enterStatesAllStateLabels.ForEach(l => l.text = "State ");
+            var states = app.view.enterStatesView;
+            states.enterStatesAllStateLabels.ForEach(l => l.text = "State ");
+            states.enterStatesCurrentProbLabel.text = "Sum of squares";
+            states.DuplicateError.text = "This name is already saved";
+            states.SuccessText.text = "Saved";
+            states.DuplicateError.color = states.SuccessText.color = new Color(1, 1, 1, 0);
 
             var history = app.model.historizationModel;
             history.histLogItemPrefab.name = "Hist Log Item";

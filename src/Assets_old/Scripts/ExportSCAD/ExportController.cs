@@ -74,6 +74,8 @@ namespace Quatabex.ExportSCAD
 		    {
 			    exportModel.dataarray = app.model.qbitRegisterSimModel.CurrentRegisterStatePropabilities.values;
 			    exportModel.measuringfs = app.controller.measureController.GetMeasuredQbits();
+			    exportModel.measured = app.model.measureModel.measuredQbits_export;
+			    exportModel.measureResults = app.model.measureModel.measuredQbitsPick_export;
 		    }
 
 		    ExportToSCAD(exportModel);

@@ -486,9 +486,9 @@ namespace Quatabex.Measurement
         /// </summary>
         public void OpenExportForm()
         {
+            app.model.exportModel.openedFromMeasurement = true;
             app.controller.navBarController.ExportBtnFunc();
             HideMeasurementForm();
-            app.model.exportModel.openedFromMeasurement = true;
         }
 
     }
