@@ -13,9 +13,12 @@ namespace Quatabex.Tests
         private readonly StringWriter output = new StringWriter();
         private readonly ScenePlayer player;
 
-        public PlayerSession(string scene)
+        private readonly bool ownFolder;
+
+        public PlayerSession(string scene, string dataFolder = null)
         {
-            DataFolder = Directory.CreateTempSubdirectory("quatabex").FullName;
+            ownFolder = dataFolder == null;
+            DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("quatabex").FullName;
             UnityEngine.Application.persistentDataPath = DataFolder;
             Console.SetOut(output);
             player = new ScenePlayer();
@@ -40,7 +43,10 @@ namespace Quatabex.Tests
         public void Dispose()
         {
             Console.SetOut(console);
-            Directory.Delete(DataFolder, true);
+            if (ownFolder)
+            {
+                Directory.Delete(DataFolder, true);
+            }
         }
     }
 }
