@@ -59,7 +59,8 @@ namespace Quatabex.Player
             var app = (CubeSimApplication)Make(typeof(CubeSimApplication), "App", null, false);
             var view = new GameObject("View");
             view.transform.SetParent(app.transform);
-            var cube = (CubeController)Make(typeof(CubeController), "Cube", view.transform);
+            var cube = new GameObject("Cube");
+            cube.transform.SetParent(view.transform);
             scripts[typeof(CubeSimView)] = view.AddComponent<CubeSimView>();
             Fill(scripts[typeof(CubeSimView)]);
             Fill(app);
@@ -68,7 +69,11 @@ namespace Quatabex.Player
             for (int i = 0; i < vertices.Length; i++)
             {
                 vertices[i].name = "Vertex " + Convert.ToString(i, 2).PadLeft(3, '0');
-                vertices[i].transform.SetParent(cube.vertices.transform);
+            }
+            var edges = app.controller.cubeController.edges;
+            foreach (var part in vertices.Concat(edges.lRendererObects).Concat(edges.startPoints).Concat(edges.endPoints))
+            {
+                part.transform.SetParent(cube.transform);
             }
 
             GameObject.Find("enterQbitsController").name = "Enter qbits controller";
@@ -164,9 +169,13 @@ namespace Quatabex.Player
             tutorial.AddComponent<TutorialModel>().chapterButtonTags = chapters.Select((_, i) => "tut_" + name.ToLower() + "_" + i).ToArray();
             for (int i = 0; i < chapters.Length; i++)
             {
-                var chapter = chapters[i] == null ? new GameObject(name + i) : Make(chapters[i], name + i, null).gameObject;
-                chapter.transform.SetParent(tutorial.transform);
-                chapter.transform.GetChild(0).GetComponent<Image>();
+                var chapter = MakeObject(name + i, tutorial.transform);
+                MakeObject("Panel", chapter.transform).AddComponent<Image>();
+                if (chapters[i] != null)
+                {
+                    scripts[chapters[i]] = chapter.AddComponent(chapters[i]);
+                    Fill(scripts[chapters[i]]);
+                }
                 chapter.SetActive(false);
             }
         }

@@ -99,7 +99,7 @@ namespace Quatabex.Player
         private static string Label(GameObject go)
         {
             var parent = go.transform.parent;
-            bool part = go.name.All(char.IsDigit) || go.name == "Label" || go.name == "Text" || go.name == "Background";
+            bool part = go.name.All(char.IsDigit) || go.name == "Label" || go.name == "Panel" || go.name == "Text" || go.name == "Background";
             return part && parent != null ? Label(parent.gameObject) + "/" + go.name : go.name;
         }
     }

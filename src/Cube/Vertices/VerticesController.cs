@@ -136,13 +136,24 @@ namespace Quatabex.Cube.Vertices
         public IEnumerator ShakeCubeFrameIndependent(int qbit)
         {
             Vector3 axis = qbit == 1 ? new Vector3(1, 0, 0) : qbit == 2 ? new Vector3(0, 1, 0) : new Vector3(0, 0, 1);
-            Vector3 start = transform.localPosition;
+            GameObject[] states = app.model.cubeModel.states;
+            Vector3[] start = new Vector3[states.Length];
+            for (int i = 0; i < states.Length; i++)
+            {
+                start[i] = states[i].transform.localPosition;
+            }
             for (float t = 0; t < shakeTime; t += Time.deltaTime)
             {
-                transform.localPosition = start + axis * (shakeOffset * (float)Math.Sin(t / shakeTime * 4 * Math.PI));
+                for (int i = 0; i < states.Length; i++)
+                {
+                    states[i].transform.localPosition = start[i] + axis * (shakeOffset * (float)Math.Sin(t / shakeTime * 4 * Math.PI));
+                }
                 yield return null;
             }
-            transform.localPosition = start;
+            for (int i = 0; i < states.Length; i++)
+            {
+                states[i].transform.localPosition = start[i];
+            }
         }
         #endregion
     }

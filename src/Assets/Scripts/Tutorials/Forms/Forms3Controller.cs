@@ -23,8 +23,8 @@ public class Forms3Controller : CubeSimElement
 
     void OnEnable() {
         GameObject.Find("UI Manager").GetComponent<uiManager>().ShowCube();
-        app.controller.measureController.OpenMeasurementFormOnClick();
         GameObject.Find("UI Manager").GetComponent<uiManager>().SetCubeState(measureExampleData);
+        app.controller.measureController.OpenMeasurementFormOnClick();
         GameObject.Find("UI Manager").GetComponent<uiManager>().SetCubeCameraViewportRect(camViewport);
     }
 
