@@ -73,7 +73,6 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0);
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
-        public static Color blue => new Color(0, 0, 1);
         public override string ToString() => $"RGBA({r:0.00}; {g:0.00}; {b:0.00}; {a:0.00})";
     }
 

@@ -102,14 +102,9 @@ namespace UnityEngine.UI
     public class Dropdown : Selectable
     {
         public List<string> options { get; } = new List<string>();
-        public int value { get; set; }
         public Text captionText => transform.Find("Label").GetComponent<Text>();
 
-        public void ClearOptions()
-        {
-            options.Clear();
-            value = 0;
-        }
+        public void ClearOptions() => options.Clear();
 
         public void AddOptions(List<string> add) => options.AddRange(add);
     }
