@@ -67,7 +67,7 @@ namespace Quatabex.Cube
         /// Shows the 2^n vertices an n-qbit register uses and hides the others
         /// </summary>
         /// <param name="nQbits"></param>
-        private void ShowStateVertices(int nQbits)
+        public void ShowStateVertices(int nQbits)
         {
             for (int i = 0; i < app.model.cubeModel.states.Length; i++)
             {

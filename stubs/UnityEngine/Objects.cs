@@ -20,12 +20,11 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            var go = original as GameObject ?? ((Component)(Object)original).gameObject;
-            var copy = go.Clone(null);
+            var copy = original.Clone(null);
             PlayerLoop.Activate(copy);
-            return original is GameObject ? (T)(Object)copy : (T)(Object)copy.GetComponent(original.GetType());
+            return copy;
         }
 
         public static void Destroy(Object obj) => PlayerLoop.destroyQueue.Add(obj);

@@ -81,15 +81,11 @@ namespace Quatabex.Cube.Vertices
         public void InitCube(uint nQbits)
         {
             EndAllScalingCoroutines();
+            app.controller.cubeController.ShowStateVertices((int)nQbits);
             int used = 1 << (int)nQbits;
-            for (int i = 0; i < app.model.cubeModel.states.Length; i++)
+            for (int i = 0; i < used; i++)
             {
-                bool shown = i % (8 / used) == 0;
-                app.model.cubeModel.states[i].SetActive(shown);
-                if (shown)
-                {
-                    SetVertex(app.model.cubeModel.states[i], 1 / Math.Sqrt(used));
-                }
+                SetVertex(app.model.cubeModel.states[i << (3 - (int)nQbits)], 1 / Math.Sqrt(used));
             }
         }
 
