@@ -8,10 +8,11 @@ using UnityEngine.UI;
 namespace Quatabex.Player
 {
     /// <summary>
-    /// Plays the Unity player's part: loads a scene, runs a frame after each command and prints what changed.
+    /// Plays the Unity player's part: loads a scene, runs each command in a frame and prints what changed.
     /// Commands: "Type.Method [argument]" calls a public method of the scene's component of that type, as a
     /// wired button, field or dropdown would; "object value" types into an input field or sets a toggle on or
-    /// off, "object" alone clicks a button; "key Escape" presses a key for a frame; "wait seconds" runs frames.
+    /// off, "object" alone clicks a button ("parent/object" names one of several objects of one name);
+    /// "key Escape" presses a key for a frame; "wait seconds" runs frames.
     /// </summary>
     public class ScenePlayer
     {
@@ -44,24 +45,25 @@ namespace Quatabex.Player
                 RunFrames(Math.Max(1, (int)Math.Round(seconds / PlayerLoop.frameTime)));
                 return;
             }
+            Action input = null;
             if (words[0] == "key" && Enum.TryParse(rest, out KeyCode key))
             {
                 PlayerLoop.PressKey(key);
             }
-            else if (!Call(words[0], words.Length > 1 ? rest : null) && !Set(words))
+            else if ((input = Call(words[0], words.Length > 1 ? rest : null) ?? Set(words)) == null)
             {
                 Console.WriteLine("Unknown command: " + line);
                 return;
             }
-            RunFrames(1);
+            RunFrames(2, input); // the command's frame, then the next one, where what it started goes on
         }
 
-        private void RunFrames(int frames)
+        private void RunFrames(int frames, Action input = null)
         {
             string scene = PlayerLoop.activeScene;
             for (int i = 0; i < frames && !PlayerLoop.quitRequested; i++)
             {
-                PlayerLoop.Frame();
+                PlayerLoop.Frame(i == 0 ? input : null);
             }
             if (scene != PlayerLoop.activeScene)
             {
@@ -73,12 +75,12 @@ namespace Quatabex.Player
         /// <summary>
         /// Calls Type.Method on the scene's component of that type
         /// </summary>
-        private static bool Call(string target, string argument)
+        private static Action Call(string target, string argument)
         {
             int dot = target.IndexOf('.');
             if (dot < 0)
             {
-                return false;
+                return null;
             }
             var component = PlayerLoop.SceneObjects().OrderBy(g => !g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>())
                 .FirstOrDefault(c => c.GetType().Name == target.Substring(0, dot));
@@ -86,11 +88,9 @@ namespace Quatabex.Player
                 .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == (argument == null ? 0 : 1));
             if (method == null)
             {
-                return false;
+                return null;
             }
-            object[] args = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
-            PlayerLoop.Invoke(() => method.Invoke(component, args));
-            return true;
+            return () => method.Invoke(component, argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) });
         }
 
         private static object Convert(string argument, Type type)
@@ -109,7 +109,7 @@ namespace Quatabex.Player
         /// <summary>
         /// Types into an input field, sets a toggle or clicks a button; the object's name may hold spaces
         /// </summary>
-        private static bool Set(string[] words)
+        private static Action Set(string[] words)
         {
             for (int n = words.Length; n >= 1; n--)
             {
@@ -124,28 +124,29 @@ namespace Quatabex.Player
                 var button = go.GetComponents<Button>().FirstOrDefault();
                 if (field != null)
                 {
-                    field.text = value;
+                    return () => field.text = value;
                 }
-                else if (toggle != null && value.Length > 0)
+                if (toggle != null && value.Length > 0)
                 {
-                    toggle.isOn = value == "on" || value == "true" || value == "1";
+                    return () => toggle.isOn = value == "on" || value == "true" || value == "1";
                 }
-                else if (button != null && value.Length == 0)
+                if (button != null && value.Length == 0)
                 {
-                    PlayerLoop.Invoke(button.onClick.Invoke);
+                    return button.onClick.Invoke;
                 }
-                else
-                {
-                    return false;
-                }
-                return true;
+                return null;
             }
-            return false;
+            return null;
         }
 
+        /// <summary>
+        /// The object of that name, the active one first; "parent/name" tells apart objects of one name
+        /// </summary>
         private static GameObject FindObject(string name)
         {
-            return PlayerLoop.SceneObjects().Where(g => g.name == name).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
+            int slash = name.LastIndexOf('/');
+            return PlayerLoop.SceneObjects().Where(g => g.name == name.Substring(slash + 1) && (slash < 0 || g.transform.parent?.name == name.Substring(0, slash)))
+                .OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
         }
     }
 }

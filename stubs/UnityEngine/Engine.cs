@@ -97,7 +97,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        private static string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Quatabex");
+        private static string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Quatabex");
 
         /// <summary>a folder of this machine, made where missing; tests may point it elsewhere</summary>
         public static string persistentDataPath

@@ -63,7 +63,8 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame()
+        /// <summary>runs a frame; input, a click or a typed value, runs after the updates, as Unity's event system does</summary>
+        public static void Frame(Action input = null)
         {
             frameCount++;
             var behaviours = ActiveBehaviours().ToList();
@@ -74,6 +75,7 @@ namespace UnityEngine
                 Call(b, "Start");
             }
             foreach (var b in behaviours.Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)) Call(b, "Update");
+            if (input != null) Invoke(input);
             foreach (var c in coroutines.ToList())
             {
                 if (!c.done && c.lastFrame < frameCount && time + 1e-6 >= c.resumeAt && c.owner) c.Step();
