@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Quatabex.Application;
@@ -32,6 +33,7 @@ namespace Quatabex.Tests
             using var session = new PlayerSession("Main");
 
             string output = session.Run("NavBarController.SubMenuBtnQbit1");
+            Assert.DoesNotContain("Hist Log Basic Item(Clone)/0/2/0: hidden", output);
 
             var states = session.App.model.cubeModel.states;
             Assert.Equal(new[] { true, false, false, false, true, false, false, false }, states.Select(v => v.activeSelf));
@@ -125,6 +127,31 @@ namespace Quatabex.Tests
             Assert.Contains("allSavesDropdown: [Select Save... | Mine]", output);
             Assert.Equal(new[] { "Mine;0,35355.-0,61237.0.0.0.0.0,35355.-0,61237" }, File.ReadAllLines(file));
             Assert.Contains("allSavesDropdown/Label: \"\" red", output);
+
+            session.Run("NavBarController.SubMenuBtnQbit2", "NavBarController.SubMenuBtnEnterRegisterStates", "enterStatesAllStates 0 0,5",
+                "enterStatesAllStates 1 -0,5", "enterStatesAllStates 2 0,5", "enterStatesAllStates 3 0,5", "saveNameInput Two", "EnterStatesController.SaveCurrentInputBtnOnClick");
+            output = session.Run("enterStatesAllStates 1 0", "EnterStatesController.DropdownIndexChanged 2", "EnterStatesController.LoadSaveBtnOnClick");
+            Assert.Equal("Two;0,5.-0,5.0,5.0,5", File.ReadAllLines(file)[1]);
+            Assert.Contains("enterStatesAllStates 1: \"-0,5\"", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void SavedStatesAndConfigGoToTheDataFolderOfANewUser()
+        {
+            string home = Directory.CreateTempSubdirectory("quatabex").FullName;
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll") + " Main") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            start.Environment["HOME"] = home;
+            start.Environment.Remove("XDG_DATA_HOME");
+            using (var player = Process.Start(start))
+            {
+                player.StandardInput.Close();
+                player.StandardOutput.ReadToEnd();
+                player.WaitForExit();
+            }
+
+            Assert.Equal(new[] { "config.txt", "savedStates.txt" }, Directory.GetFiles(Path.Combine(home, ".local/share/Quatabex")).Select(Path.GetFileName).Order());
+            Directory.Delete(home, true);
         }
 
         [Fact]
@@ -161,6 +188,7 @@ namespace Quatabex.Tests
             Assert.Contains("transformationsQbitSelectionApplyButton: button red", output);
             Assert.Equal(Color(session), UnityEngine.Color.red);
             Assert.Empty(session.App.model.historizationModel.GateHistory);
+            Assert.False(session.App.view.historizationView.backButton.interactable);
         }
 
         private static UnityEngine.Color Color(PlayerSession session) => session.App.view.transformView.transformations_tarQbitsLabel.color;
@@ -176,6 +204,7 @@ namespace Quatabex.Tests
 
             string preview = session.Run("HistorizationController.OnPointerEnterBackButton");
             Assert.Contains("nextRegisterStateText: \"1 / 0\"", preview);
+            Assert.Contains("unitaryTransformationText: \"0  1   / 1  0  \"", preview);
             session.Run("HistorizationController.RevertHistory", "HistorizationController.RevertHistory");
             Assert.Equal(new[] { 0.70711, 0.70711 }, State(session.App));
             Assert.False(history.backButton.interactable);
@@ -204,6 +233,10 @@ namespace Quatabex.Tests
 
             Assert.Equal(new[] { 0.70711, -0.70711 }, State(session.App));
             Assert.Single(session.App.model.historizationModel.GateHistory);
+
+            session.Run("NavBarController.SubMenuBtnEnterRegisterStates", "enterStatesView/circuitToggle on", "enterStatesAllStates 0 1",
+                "enterStatesAllStates 1 0", "EnterStatesController.EnterStatesConfirmationButton", "wait 1");
+            Assert.Equal(new[] { 0.70711, 0.70711 }, State(session.App));
         }
 
         [Fact]
@@ -244,6 +277,8 @@ namespace Quatabex.Tests
             Assert.Contains("include<../lib_source/qubit_visualization_library.scad>", model);
             File.Delete(Directory.GetFiles(folder).Single());
 
+            session.Run("MeasureController.OpenMeasurementFormOnClick", "MeasureController.MeasurementQbit1OnClick",
+                "MeasureController.MeasurementPickStateOne measureSelectedQbitText", "MeasureController.CloseMeasurementForm");
             string output = session.Run("MeasureController.OpenMeasurementFormOnClick", "MeasureController.MeasurementQbit2OnClick",
                 "MeasureController.MeasurementPickStateOne measureSelectedQbitText", "MeasureController.OpenExportForm", "panesToggle on", "ExportController.ConfirmExport");
             Assert.Contains("panesToggle: shown", output);

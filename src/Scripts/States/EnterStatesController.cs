@@ -370,6 +370,7 @@ namespace Quatabex.EnterStates
                 tmp.name = splittedString[0];
 
                 splittedString = splittedString[1].Split('.');
+                tmp.values = new string[splittedString.Length];
 
                 for (int i = 0; i < splittedString.Length; i++)
                 {

@@ -478,10 +478,10 @@ public class TransformController : Quatabex.Application.CubeSimElement
         app.controller.cubeController.vertices.UpdateCubeScale();
         app.controller.navBarController.UpdateRegisterStateUi();
         QbitSelBackButton();
+        UtilityFunctionsComponent.EnableBtn(app.view.historizationView.backButton);
       }else{
         app.view.transformView.transformations_tarQbitsLabel.color = Color.red;
       }
-      UtilityFunctionsComponent.EnableBtn(app.view.historizationView.backButton);
     }
     public void QbitSelBackButton() { //transform view
       UtilityFunctionsComponent.DisableCanvasGroup(app.view.transformView.transformationsQbitSelectionInfoPanel);
@@ -561,7 +561,7 @@ public class TransformController : Quatabex.Application.CubeSimElement
             text = text + Math.Round(ut.values[i],5) + "  ";
             app.view.informationView.unitaryTransformationHadamardFraction.alpha = 0.0f;
           }
-          if((i+1)%8==0)
+          if((i+1)%ut.columns==0)
           {
             text = text + "\n";
           }

@@ -382,6 +382,8 @@ namespace Quatabex.Measurement
             app.model.measureModel.measureNewRegisterState = new double[Convert.ToInt32(Math.Pow(2, app.model.NQbits))];
             app.model.measureModel.measuredQbits = new List<int>();
             app.model.measureModel.measuredQbitsPick = new List<bool>();
+            app.model.measureModel.measuredQbits_export = new bool[3];
+            app.model.measureModel.measuredQbitsPick_export = new bool[3];
 
         }
         /// <summary>
