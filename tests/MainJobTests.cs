@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Quatabex.Application;
@@ -104,6 +105,24 @@ namespace Quatabex.Tests
         }
 
         [Fact]
+        public void AmplitudesAndSavesAreReadWithTheirDecimalCommaOnAMachineThatWritesAPoint()
+        {
+            using var session = new PlayerSession("Main");
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+
+            session.Run("NavBarController.SubMenuBtnEnterQbits",
+                "Qbit 1 Amplitude Alpha 0.6", "EnterQbitsController.EnterAmplitudesQbit1AlphaValueChange Qbit 1 Amplitude Alpha",
+                "Qbit 2 Amplitude Alpha 1", "EnterQbitsController.EnterAmplitudesQbit2AlphaValueChange Qbit 2 Amplitude Alpha",
+                "Qbit 3 Amplitude Alpha 1", "EnterQbitsController.EnterAmplitudesQbit3AlphaValueChange Qbit 3 Amplitude Alpha",
+                "EnterQbitsController.EnterQbitsConfirmationButton");
+            Assert.Equal(new[] { 0.6, 0, 0, 0, 0.8, 0, 0, 0 }, State(session.App));
+
+            session.Run("NavBarController.SubMenuBtnEnterRegisterStates", "EnterStatesController.DropdownIndexChanged 1",
+                "EnterStatesController.LoadSaveBtnOnClick", "EnterStatesController.EnterStatesConfirmationButton");
+            Assert.Equal(new[] { 0.35355, -0.61237, 0, 0, 0, 0, 0.35355, -0.61237 }, State(session.App));
+        }
+
+        [Fact]
         public void SavedRegisterStatesAreSavedLoadedAndDeleted()
         {
             using var session = new PlayerSession("Main");
@@ -159,6 +178,7 @@ namespace Quatabex.Tests
         {
             using var session = new PlayerSession("Main");
             session.Run(ZeroQbits);
+            var rest = session.App.model.cubeModel.states.Select(v => v.transform.localPosition).ToArray();
 
             string preview = session.Run("TransformController.OpenTransformationForm", "TransformController.TransformationsGatePauliX", "TransformController.TransformationsQbitSel1");
             Assert.Contains("nextRegisterStateText: \"0 / 0 / 0 / 0 / 1 / 0 / 0 / 0\"", preview);
@@ -174,6 +194,10 @@ namespace Quatabex.Tests
 
             Assert.Equal(new[] { 0, 0, 0, 0, 0.70711, -0.70711, 0, 0 }, State(session.App));
             Assert.Equal(6, session.App.model.historizationModel.GateHistory.Count);
+
+            string[] pauliX = { "TransformController.TransformationsGatePauliX", "TransformController.TransformationsQbitSel1", "TransformController.QbitSelApplyButton" };
+            session.Run(new[] { "wait 1", "TransformController.OpenTransformationForm" }.Concat(pauliX).Concat(pauliX).Append("wait 1").ToArray());
+            Assert.Equal(rest, session.App.model.cubeModel.states.Select(v => v.transform.localPosition));
         }
 
         [Fact]

@@ -16,6 +16,7 @@ namespace Quatabex.Cube.Vertices
         private const float shakeOffset = 0.1f;
 
         private List<Coroutine> scalingCoroutines = new List<Coroutine>();
+        private Vector3[] start;
 
         #region Scaling
         /// <summary>
@@ -133,10 +134,14 @@ namespace Quatabex.Cube.Vertices
         {
             Vector3 axis = qbit == 1 ? new Vector3(1, 0, 0) : qbit == 2 ? new Vector3(0, 1, 0) : new Vector3(0, 0, 1);
             GameObject[] states = app.model.cubeModel.states;
-            Vector3[] start = new Vector3[states.Length];
-            for (int i = 0; i < states.Length; i++)
+            // the places at rest, taken before the first shake moves the vertices
+            if (start == null)
             {
-                start[i] = states[i].transform.localPosition;
+                start = new Vector3[states.Length];
+                for (int i = 0; i < states.Length; i++)
+                {
+                    start[i] = states[i].transform.localPosition;
+                }
             }
             for (float t = 0; t < shakeTime; t += Time.deltaTime)
             {

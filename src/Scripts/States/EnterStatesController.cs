@@ -5,6 +5,7 @@ using Quatabex.Application;
 using Quatabex.Components.UtilityFunctions;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 using System;
 
 namespace Quatabex.EnterStates
@@ -174,7 +175,7 @@ namespace Quatabex.EnterStates
                 if (convertFieldValue == -1)
                 {
 
-                    convertFieldValue = Convert.ToDouble(inputField.text);
+                    convertFieldValue = Convert.ToDouble(inputField.text, CultureInfo.GetCultureInfo("de-DE"));
                 }
             }
             catch (Exception)
@@ -192,7 +193,7 @@ namespace Quatabex.EnterStates
             try
             {
                 field.text = field.text.Replace('.', ',');
-                if (field.text.CheckForExpression() == -1) Math.Round(Convert.ToDouble(field.text), 4);
+                if (field.text.CheckForExpression() == -1) Math.Round(Convert.ToDouble(field.text, CultureInfo.GetCultureInfo("de-DE")), 4);
                 this.CalculateCurrentRegisterProb();
             }
             catch (FormatException e)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Quatabex.Application;
 using Quatabex.Components.UtilityFunctions;
@@ -117,7 +118,7 @@ namespace Quatabex.EnterQbits
 
                 if (convertFieldValue == -1)
                 {
-                    convertFieldValue = Convert.ToDouble(inputField.text);
+                    convertFieldValue = Convert.ToDouble(inputField.text, CultureInfo.GetCultureInfo("de-DE"));
                 }
 
                 //min/max Value Check
@@ -150,7 +151,7 @@ namespace Quatabex.EnterQbits
 
                 if (conversion == -1)
                 {
-                    conversion = Math.Round(Convert.ToDouble(inputField.text), 5);
+                    conversion = Math.Round(Convert.ToDouble(inputField.text, CultureInfo.GetCultureInfo("de-DE")), 5);
                 }
 
                 if (Math.Pow(conversion, 2) <= 1)
@@ -178,7 +179,7 @@ namespace Quatabex.EnterQbits
 
                 if (conversion == -1)
                 {
-                    conversion = Math.Round(Convert.ToDouble(field.text), 5);
+                    conversion = Math.Round(Convert.ToDouble(field.text, CultureInfo.GetCultureInfo("de-DE")), 5);
                 }
 
                 if (Math.Pow(conversion, 2) <= 1)
@@ -207,7 +208,7 @@ namespace Quatabex.EnterQbits
 
                 if (conversion == -1)
                 {
-                    conversion = Math.Round(Convert.ToDouble(field.text), 5);
+                    conversion = Math.Round(Convert.ToDouble(field.text, CultureInfo.GetCultureInfo("de-DE")), 5);
                 }
 
                 if (Math.Pow(conversion, 2) <= 1)
@@ -235,7 +236,7 @@ namespace Quatabex.EnterQbits
 
                 if (conversion == -1)
                 {
-                    conversion = Math.Round(Convert.ToDouble(field.text), 5);
+                    conversion = Math.Round(Convert.ToDouble(field.text, CultureInfo.GetCultureInfo("de-DE")), 5);
                 }
 
                 if (Math.Pow(conversion, 2) <= 1)
@@ -263,7 +264,7 @@ namespace Quatabex.EnterQbits
 
                 if (conversion == -1)
                 {
-                    conversion = Math.Round(Convert.ToDouble(field.text), 5);
+                    conversion = Math.Round(Convert.ToDouble(field.text, CultureInfo.GetCultureInfo("de-DE")), 5);
                 }
 
                 if (Math.Pow(conversion, 2) <= 1)
@@ -291,7 +292,7 @@ namespace Quatabex.EnterQbits
 
                 if (conversion == -1)
                 {
-                    conversion = Math.Round(Convert.ToDouble(field.text), 5);
+                    conversion = Math.Round(Convert.ToDouble(field.text, CultureInfo.GetCultureInfo("de-DE")), 5);
                 }
 
                 if (Math.Pow(conversion, 2) <= 1)
