@@ -1,5 +1,6 @@
 using Quatabex.Components;
 using Quatabex.Components.UtilityFunctions;
+using Quatabex.QuantumRegisterSimulation;
 using Quatabex.Tutorials;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -56,7 +57,7 @@ namespace Quatabex.Application {
         /// initializes cube simulation
         /// </summary>
         private void InitializeCubeSimulation() {
-            model.qbitRegisterSimModel.RecreateObject(3, 3);
+            model.qbitRegisterSimModel.RecreateObject(3, QbitRegisterSimModel.MODE_BALANCED);
             controller.cubeController.vertices.UpdateCubeScale();
             controller.navBarController.UpdateRegisterStateUi();
         }

@@ -390,7 +390,7 @@ namespace Quatabex.Historization
 
             switch (app.model.qbitRegisterSimModel.CurrentInputMode)
             {
-                case 3:
+                case QbitRegisterSimModel.MODE_BALANCED:
                 {
                     headerText.text += "default/balanced";
                     for (int i = 0;
@@ -416,7 +416,7 @@ namespace Quatabex.Historization
 
                     break;
                 }
-                case 1:
+                case QbitRegisterSimModel.MODE_QBITS:
                 {
                     headerText.text += "qbits";
                     for (int i = 0;
@@ -450,7 +450,7 @@ namespace Quatabex.Historization
 
                     break;
                 }
-                case 2:
+                case QbitRegisterSimModel.MODE_REGISTER_STATE:
                 {
                     headerText.text += "states";
                     for (int i = 0;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using Quatabex.Application;
 using Quatabex.Components.UtilityFunctions;
+using Quatabex.QuantumRegisterSimulation;
 using System.IO;
 using System.Linq;
 using System.Globalization;
@@ -54,7 +55,7 @@ namespace Quatabex.EnterStates
             Debug.Log("[ENTER STATES]: PRE " + checksOut);        
             if (checksOut)
             {
-                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, 2, newAmplitudes, app.view.enterStatesView.circuitToggle!.isOn);
+                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_REGISTER_STATE, newAmplitudes, app.view.enterStatesView.circuitToggle!.isOn);
                 app.controller.cubeController.vertices.UpdateCubeScale();
                 app.controller.navBarController.UpdateRegisterStateUi();
                 if (!app.isTutorial) EnterStatesDeclineButton();

@@ -51,27 +51,27 @@ public class TransformController : Quatabex.Application.CubeSimElement
     }
     public void TransformationsGatePauliX() // transform view
     {
-      TransformOpenQbitSelection(1,1);
+      TransformOpenQbitSelection(1,QbitRegisterSimModel.GATE_PAULIX);
     }
     public void TransformationsGatePauliY()
     {
-      TransformOpenQbitSelection(1,2);
+      TransformOpenQbitSelection(1,QbitRegisterSimModel.GATE_PAULIY);
     }
     public void TransformationsGatePauliZ()
     {
-      TransformOpenQbitSelection(1,3);
+      TransformOpenQbitSelection(1,QbitRegisterSimModel.GATE_PAULIZ);
     }
     public void TransformationsGateHadamard()
     {
-      TransformOpenQbitSelection(1,4);
+      TransformOpenQbitSelection(1,QbitRegisterSimModel.GATE_HADAMARD);
     }
     public void TransformationsGateCNOT()
     {
-      TransformOpenQbitSelection(2,5);
+      TransformOpenQbitSelection(2,QbitRegisterSimModel.GATE_CNOT);
     }
     public void TransformationsGateToffoli()
     {
-      TransformOpenQbitSelection(3,6);
+      TransformOpenQbitSelection(3,QbitRegisterSimModel.GATE_TOFFOLI);
     }
     public void TransformOpenQbitSelection(uint amountOfQbits,uint gateNr) //transform view
     {
@@ -141,25 +141,25 @@ public class TransformController : Quatabex.Application.CubeSimElement
       app.model.transformModel.transformations_curgate.NumberOfQbits = (uint)affectedQbits.Length;
       app.model.transformModel.transformations_curgate.QbitsAffected = affectedQbits;
       switch(gateNr){
-        case 1:
+        case QbitRegisterSimModel.GATE_PAULIX:
           gatename = "Pauli-X";
           app.model.transformModel.transformations_curgate.UnitaryTransformationMatrix = new Matrix(UnitaryTransformationArrModel.paulix,2);
           break;
-        case 2:
+        case QbitRegisterSimModel.GATE_PAULIY:
           gatename = "Pauli-Y";
           break;
-        case 3:
+        case QbitRegisterSimModel.GATE_PAULIZ:
           app.model.transformModel.transformations_curgate.UnitaryTransformationMatrix = new Matrix(UnitaryTransformationArrModel.pauliz,2);
           gatename = "Pauli-Z";
           break;
-        case 4:
+        case QbitRegisterSimModel.GATE_HADAMARD:
           app.model.transformModel.transformations_curgate.UnitaryTransformationMatrix = new Matrix(UnitaryTransformationArrModel.hadamard,2);
           gatename = "Hadamard";
           break;
-        case 5:
+        case QbitRegisterSimModel.GATE_CNOT:
           gatename = "CNOT";
           break;
-        case 6:
+        case QbitRegisterSimModel.GATE_TOFFOLI:
           gatename = "Toffoli";
           break;
       }

@@ -3,6 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Quatabex.Application;
 using Quatabex.Components.UtilityFunctions;
+using Quatabex.QuantumRegisterSimulation;
 using UnityEngine.UI;
 
 namespace Quatabex.EnterQbits
@@ -91,7 +92,7 @@ namespace Quatabex.EnterQbits
                 }
 
                 // Toggle add circuit from QBIT register
-                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, 1, newAmplitudes, app.view.enterQbitsView.circuitToggle!.isOn);
+                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_QBITS, newAmplitudes, app.view.enterQbitsView.circuitToggle!.isOn);
                 app.controller.cubeController.vertices.UpdateCubeScale();
                 app.controller.navBarController.UpdateRegisterStateUi();
                 if (!app.isTutorial) EnterQubitsDeclineButton();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Quatabex.Application;
 using Quatabex.Components;
+using Quatabex.QuantumRegisterSimulation;
 using UnityEngine.UI;
 
 namespace Quatabex.Tutorials
@@ -212,7 +213,7 @@ namespace Quatabex.Tutorials
         /// <param name="newState"></param>
         public void SetCubeState(double[] newState)
         {
-            app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, 2, newState, false);
+            app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_REGISTER_STATE, newState, false);
             app.controller.cubeController.vertices.UpdateCubeScale();
         }
 
@@ -233,7 +234,7 @@ namespace Quatabex.Tutorials
         {
             app.controller.cubeController.SetOneQbit();
             app.controller.cubeController.AdjustStateLabels();
-            app.model.qbitRegisterSimModel.RecreateObject(1, 2, state, false);
+            app.model.qbitRegisterSimModel.RecreateObject(1, QbitRegisterSimModel.MODE_REGISTER_STATE, state, false);
             app.controller.cubeController.vertices.UpdateCubeScaleFromArray(state);
         }
 

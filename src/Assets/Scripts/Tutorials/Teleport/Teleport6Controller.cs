@@ -87,14 +87,14 @@ public class Teleport6Controller : MonoBehaviour
 
     public void InitLineRenderers()
     {
-        lineRenderer00.startWidth = 0.1f;
-        lineRenderer00.endWidth = 0.1f;
-        lineRenderer01.startWidth = 0.1f;
-        lineRenderer01.endWidth = 0.1f;
-        lineRenderer10.startWidth = 0.1f;
-        lineRenderer10.endWidth = 0.1f;
-        lineRenderer11.startWidth = 0.1f;
-        lineRenderer11.endWidth = 0.1f;
+        lineRenderer00.startWidth = lineRendererWidth;
+        lineRenderer00.endWidth = lineRendererWidth;
+        lineRenderer01.startWidth = lineRendererWidth;
+        lineRenderer01.endWidth = lineRendererWidth;
+        lineRenderer10.startWidth = lineRendererWidth;
+        lineRenderer10.endWidth = lineRendererWidth;
+        lineRenderer11.startWidth = lineRendererWidth;
+        lineRenderer11.endWidth = lineRendererWidth;
 
         lineRenderer00.SetPosition(0, new Vector3(start00.position.x, start00.position.y, start00.position.z));
         lineRenderer00.SetPosition(1, new Vector3(end00.position.x, end00.position.y, end00.position.z));
