@@ -55,7 +55,7 @@ namespace Quatabex.EnterStates
             Debug.Log("[ENTER STATES]: PRE " + checksOut);        
             if (checksOut)
             {
-                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_REGISTER_STATE, newAmplitudes, app.view.enterStatesView.circuitToggle!.isOn);
+                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_REGISTER_STATE, newAmplitudes, app.view.enterStatesView.circuitToggle.isOn);
                 app.controller.cubeController.vertices.UpdateCubeScale();
                 app.controller.navBarController.UpdateRegisterStateUi();
                 if (!app.isTutorial) EnterStatesDeclineButton();
@@ -207,7 +207,7 @@ namespace Quatabex.EnterStates
         #region SAVE_AND_LOAD_STATES
         public void SaveCurrentInputBtnOnClick()
         {
-            app.view.enterStatesView.SuccessText!.HideText();
+            app.view.enterStatesView.SuccessText.HideText();
 
             double sumOfSquares = 0;
             bool checksOut = true;
@@ -232,18 +232,18 @@ namespace Quatabex.EnterStates
             }
 
             bool checkDuplicateName = false;
-            foreach (var loadableModel in app.model.enterStatesModel.enterStatesLoadableStateModels!)
+            foreach (var loadableModel in app.model.enterStatesModel.enterStatesLoadableStateModels)
             {
-                if (loadableModel.name.Equals(app.view.enterStatesView.saveNameInput!.text))
+                if (loadableModel.name.Equals(app.view.enterStatesView.saveNameInput.text))
                 {
                     checkDuplicateName = true;
                 }
             }
 
             if (checkDuplicateName)
-                app.view.enterStatesView.DuplicateError!.ShowText();
+                app.view.enterStatesView.DuplicateError.ShowText();
             else
-                app.view.enterStatesView.DuplicateError!.HideText();
+                app.view.enterStatesView.DuplicateError.HideText();
 
             if (checksOut && !checkDuplicateName)
             {
@@ -252,7 +252,7 @@ namespace Quatabex.EnterStates
                 {
                     values[i] = app.view.enterStatesView.enterStatesAllStates.ElementAt(i).text;
                 }
-                if (app.view.enterStatesView.saveNameInput!.text != "")
+                if (app.view.enterStatesView.saveNameInput.text != "")
                 {
                     var saveModel = new EnterStatesLoadableStateModel
                     {
@@ -260,7 +260,7 @@ namespace Quatabex.EnterStates
                         values = values
                     };
                     ExportStateModel(saveModel);
-                    app.view.enterStatesView.SuccessText!.ShowText();
+                    app.view.enterStatesView.SuccessText.ShowText();
                 }
                 InitDropdown();
             }
@@ -268,8 +268,8 @@ namespace Quatabex.EnterStates
             {
                 if (!checksOut)
                 {
-                    app.view.enterStatesView.enterStatesCurrentProbLabel!.color = Color.red;
-                    app.view.enterStatesView.enterStatesCurrentProbText!.text = Math.Round(sumOfSquares, 4).ToString();
+                    app.view.enterStatesView.enterStatesCurrentProbLabel.color = Color.red;
+                    app.view.enterStatesView.enterStatesCurrentProbText.text = Math.Round(sumOfSquares, 4).ToString();
                 }
             }
         }
@@ -282,30 +282,30 @@ namespace Quatabex.EnterStates
         {
             if (idx != 0)
             {
-                app.model.enterStatesModel!.selectedModel = app.model.enterStatesModel.enterStatesLoadableStateModels![idx - 1];
+                app.model.enterStatesModel.selectedModel = app.model.enterStatesModel.enterStatesLoadableStateModels[idx - 1];
                 // disable red coloring if previously changed
-                app.view.enterStatesView.allSavesDropdown!.captionText!.color = Color.black;
+                app.view.enterStatesView.allSavesDropdown.captionText.color = Color.black;
             }
             else
             {
-                app.model.enterStatesModel!.selectedModel = null;
+                app.model.enterStatesModel.selectedModel = null;
             }
         }
 
         public void LoadSaveBtnOnClick()
         {
-            if (app.model.enterStatesModel!.selectedModel != null)
+            if (app.model.enterStatesModel.selectedModel != null)
             {
-                app.view.enterStatesView.allSavesDropdown!.captionText!.color = Color.black;
+                app.view.enterStatesView.allSavesDropdown.captionText.color = Color.black;
 
-                for (int i = 0; i < app.model.enterStatesModel!.selectedModel.values.Length; i++)
+                for (int i = 0; i < app.model.enterStatesModel.selectedModel.values.Length; i++)
                 {
-                    app.view.enterStatesView.enterStatesAllStates[i].text = app.model.enterStatesModel!.selectedModel.values[i].ToString();
+                    app.view.enterStatesView.enterStatesAllStates[i].text = app.model.enterStatesModel.selectedModel.values[i].ToString();
                 }
             }
             else
             {
-                app.view.enterStatesView.allSavesDropdown!.captionText!.color = Color.red;
+                app.view.enterStatesView.allSavesDropdown.captionText.color = Color.red;
             }
         }
 
@@ -314,14 +314,14 @@ namespace Quatabex.EnterStates
             int saveIdx = 0;
             List<string> currentSaves = new List<string>();
 
-            if (app.model.enterStatesModel!.selectedModel != null)
+            if (app.model.enterStatesModel.selectedModel != null)
             {
                 // disable red coloring if previously changed
-                app.view.enterStatesView.allSavesDropdown!.captionText!.color = Color.black;
+                app.view.enterStatesView.allSavesDropdown.captionText.color = Color.black;
 
                 int idx = 0;
 
-                foreach (var item in app.model.enterStatesModel.enterStatesLoadableStateModels!)
+                foreach (var item in app.model.enterStatesModel.enterStatesLoadableStateModels)
                 {
                     if (app.model.enterStatesModel.selectedModel.name == item.name)
                     {
@@ -339,7 +339,7 @@ namespace Quatabex.EnterStates
             }
             else
             {
-                app.view.enterStatesView.allSavesDropdown!.captionText!.color = Color.red;
+                app.view.enterStatesView.allSavesDropdown.captionText.color = Color.red;
             }
         }
 
@@ -351,8 +351,8 @@ namespace Quatabex.EnterStates
             string[] currentSaves = null;
             
             // Clear existing values, start with empty list
-            app.view.enterStatesView.allSavesDropdown!.ClearOptions();
-            app.model.enterStatesModel!.enterStatesLoadableStateModels!.Clear();
+            app.view.enterStatesView.allSavesDropdown.ClearOptions();
+            app.model.enterStatesModel.enterStatesLoadableStateModels.Clear();
 
             // Check if file exists
             if (File.Exists(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel.filename))
@@ -379,7 +379,7 @@ namespace Quatabex.EnterStates
                     tmp.values[i] = splittedString[i];
                 }
 
-                app.model.enterStatesModel.enterStatesLoadableStateModels!.Add(tmp);
+                app.model.enterStatesModel.enterStatesLoadableStateModels.Add(tmp);
 
                 tmp = new EnterStatesLoadableStateModel();
             }
@@ -393,11 +393,11 @@ namespace Quatabex.EnterStates
 
             if (app.isTutorial)
             {
-                app.model.enterStatesModel.enterStatesLoadableStateModels!.Add(Tutorials.Forms.Forms2Controller.exampleLoadable);
+                app.model.enterStatesModel.enterStatesLoadableStateModels.Add(Tutorials.Forms.Forms2Controller.exampleLoadable);
                 options.Add(Tutorials.Forms.Forms2Controller.exampleLoadable.name);
             }
 
-            app.view.enterStatesView.allSavesDropdown!.AddOptions(options);
+            app.view.enterStatesView.allSavesDropdown.AddOptions(options);
         }
 
         /// <summary>
@@ -415,7 +415,7 @@ namespace Quatabex.EnterStates
             {
                 adder = adder + model.values[i].ToString().Replace(".", ",") + (i + 1 < model.values.Length ? "." : "\n");
             }
-            File.AppendAllText(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel!.filename, adder);
+            File.AppendAllText(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel.filename, adder);
         }
         #endregion
 
@@ -439,7 +439,7 @@ namespace Quatabex.EnterStates
         /// </summary>
         private void CheckForFile()
         {
-            if (!File.Exists(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel!.filename))
+            if (!File.Exists(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel.filename))
             {
                 File.WriteAllLines(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel.filename, app.model.enterStatesModel.defaultSaves);
             }
@@ -459,7 +459,7 @@ namespace Quatabex.EnterStates
     public class EnterStatesLoadableStateModel
     {
 
-        public string name { get; set; } = null!;
+        public string name { get; set; }
 
         public string[] values { get; set; } = new string[8];
 
@@ -485,7 +485,7 @@ namespace Quatabex.EnterStates
 
     public class EnterStatesModel : CubeSimElement
     {
-        public EnterStatesLoadableStateModel? selectedModel;
+        public EnterStatesLoadableStateModel selectedModel;
         public string filename = "/savedStates.txt";
         public List<EnterStatesLoadableStateModel> enterStatesLoadableStateModels = new List<EnterStatesLoadableStateModel>();
         public string[] defaultSaves = new string[]
@@ -498,38 +498,38 @@ namespace Quatabex.EnterStates
     #region VIEW
     public class EnterStatesView : CubeSimElement
     {
-        public CanvasGroup enterStatesCanvasGroup = null!;
-        public Button enterStatesConfirmationButtonn = null!;
-        public Button enterStatesAbortButton = null!;
+        public CanvasGroup enterStatesCanvasGroup;
+        public Button enterStatesConfirmationButtonn;
+        public Button enterStatesAbortButton;
 
-        public List<InputField> enterStatesAllStates = null!;
-        public List<Text> enterStatesAllStateLabels = null!;
-
-
-        public CanvasGroup qbit1_state_panels = null!;
-
-        public CanvasGroup qbit2_state_panels = null!;
-
-        public CanvasGroup qbit3_state_panels = null!;
+        public List<InputField> enterStatesAllStates;
+        public List<Text> enterStatesAllStateLabels;
 
 
-        public Text? enterStatesCurrentProbText;
-        public Text? enterStatesCurrentProbLabel;
+        public CanvasGroup qbit1_state_panels;
+
+        public CanvasGroup qbit2_state_panels;
+
+        public CanvasGroup qbit3_state_panels;
+
+
+        public Text enterStatesCurrentProbText;
+        public Text enterStatesCurrentProbLabel;
         double enterStatesCurrentProb;
 
         //Saves
-        public Button? saveCurrentInputBtn;
-        public Button? loadSaveBtn;
-        public Button deleteButton = null!;
-        public InputField? saveNameInput;
-        public Dropdown? allSavesDropdown;
+        public Button saveCurrentInputBtn;
+        public Button loadSaveBtn;
+        public Button deleteButton;
+        public InputField saveNameInput;
+        public Dropdown allSavesDropdown;
 
         // Save Helptext
-        public Text? DuplicateError;
-        public Text? SuccessText;
+        public Text DuplicateError;
+        public Text SuccessText;
 
-        public RectTransform? enterStatesRect;
-        public Toggle? circuitToggle;
+        public RectTransform enterStatesRect;
+        public Toggle circuitToggle;
     }
     #endregion
 }

@@ -38,8 +38,8 @@ namespace Quatabex.EnterQbits
 
             if (app.model.NQbits >= 1)
             {
-                alpha1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_alpha!);
-                beta1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_beta!);
+                alpha1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_alpha);
+                beta1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_beta);
                 
                 if (alpha1==-2||beta1==-2)
                 {
@@ -49,8 +49,8 @@ namespace Quatabex.EnterQbits
 
             if (app.model.NQbits >= 2)
             {
-                alpha2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_alpha!);
-                beta2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_beta!);
+                alpha2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_alpha);
+                beta2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_beta);
                 
                 if (alpha2 == -2 || beta2 == -2)
                 {
@@ -60,8 +60,8 @@ namespace Quatabex.EnterQbits
 
             if (app.model.NQbits >= 3)
             {
-                alpha3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_alpha!);
-                beta3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_beta!);
+                alpha3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_alpha);
+                beta3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_beta);
                 
                 if (alpha3 == -2 || beta3 == -2)
                 {
@@ -92,7 +92,7 @@ namespace Quatabex.EnterQbits
                 }
 
                 // Toggle add circuit from QBIT register
-                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_QBITS, newAmplitudes, app.view.enterQbitsView.circuitToggle!.isOn);
+                app.model.qbitRegisterSimModel.RecreateObject(app.model.NQbits, QbitRegisterSimModel.MODE_QBITS, newAmplitudes, app.view.enterQbitsView.circuitToggle.isOn);
                 app.controller.cubeController.vertices.UpdateCubeScale();
                 app.controller.navBarController.UpdateRegisterStateUi();
                 if (!app.isTutorial) EnterQubitsDeclineButton();
@@ -158,7 +158,7 @@ namespace Quatabex.EnterQbits
                 if (Math.Pow(conversion, 2) <= 1)
                 {
                     zw = Math.Round(Math.Sqrt(1 - Math.Pow(conversion, 2)), 5);
-                    app.view.enterQbitsView.qbit1_beta!.text = zw.ToString();
+                    app.view.enterQbitsView.qbit1_beta.text = zw.ToString();
                 }
             }
             catch (FormatException e)
@@ -186,7 +186,7 @@ namespace Quatabex.EnterQbits
                 if (Math.Pow(conversion, 2) <= 1)
                 {
                     zw = Math.Round(Math.Sqrt(1 - Math.Pow(conversion, 2)), 5);
-                    app.view.enterQbitsView.qbit1_alpha!.text = zw.ToString();
+                    app.view.enterQbitsView.qbit1_alpha.text = zw.ToString();
                 }
             }
             catch (FormatException e)
@@ -215,7 +215,7 @@ namespace Quatabex.EnterQbits
                 if (Math.Pow(conversion, 2) <= 1)
                 {
                     zw = Math.Round(Math.Sqrt(1 - Math.Pow(conversion, 2)), 5);
-                    app.view.enterQbitsView.qbit2_beta!.text = zw.ToString();
+                    app.view.enterQbitsView.qbit2_beta.text = zw.ToString();
 
                 }
             }
@@ -243,7 +243,7 @@ namespace Quatabex.EnterQbits
                 if (Math.Pow(conversion, 2) <= 1)
                 {
                     zw = Math.Round(Math.Sqrt(1 - Math.Pow(conversion, 2)), 5);
-                    app.view.enterQbitsView.qbit2_alpha!.text = zw.ToString();
+                    app.view.enterQbitsView.qbit2_alpha.text = zw.ToString();
                 }
             }
             catch (FormatException e)
@@ -271,7 +271,7 @@ namespace Quatabex.EnterQbits
                 if (Math.Pow(conversion, 2) <= 1)
                 {
                     zw = Math.Round(Math.Sqrt(1 - Math.Pow(conversion, 2)), 5);
-                    app.view.enterQbitsView.qbit3_beta!.text = zw.ToString();
+                    app.view.enterQbitsView.qbit3_beta.text = zw.ToString();
                 }
             }
             catch (FormatException e)
@@ -299,7 +299,7 @@ namespace Quatabex.EnterQbits
                 if (Math.Pow(conversion, 2) <= 1)
                 {
                     zw = Math.Round(Math.Sqrt(1 - Math.Pow(conversion, 2)), 5);
-                    app.view.enterQbitsView.qbit3_alpha!.text = zw.ToString();
+                    app.view.enterQbitsView.qbit3_alpha.text = zw.ToString();
                 }
             }
             catch (FormatException e)
@@ -322,8 +322,8 @@ namespace Quatabex.EnterQbits
 
             if (app.model.NQbits >= 1)
             {
-                alpha1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_alpha!);
-                beta1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_beta!);
+                alpha1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_alpha);
+                beta1 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit1_beta);
              
                 if (alpha1 == -2 || beta1 == -2)
                 {
@@ -333,8 +333,8 @@ namespace Quatabex.EnterQbits
 
             if (app.model.NQbits >= 2)
             {
-                alpha2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_alpha!);
-                beta2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_beta!);
+                alpha2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_alpha);
+                beta2 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit2_beta);
            
                 if (alpha2 == -2 || beta2 == -2)
                 {
@@ -344,8 +344,8 @@ namespace Quatabex.EnterQbits
 
             if (app.model.NQbits >= 3)
             {
-                alpha3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_alpha!);
-                beta3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_beta!);
+                alpha3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_alpha);
+                beta3 = EnterQbitsCheckFieldForDouble(app.view.enterQbitsView.qbit3_beta);
             
                 if (alpha3 == -2 || beta3 == -2)
                 {
@@ -355,11 +355,11 @@ namespace Quatabex.EnterQbits
 
             if (checkConditions)
             {
-                app.view.enterQbitsView.enterAmplitudesConfirmationButton!.ColorIndicatorBtnClickable();
+                app.view.enterQbitsView.enterAmplitudesConfirmationButton.ColorIndicatorBtnClickable();
             }
             else
             {
-                app.view.enterQbitsView.enterAmplitudesConfirmationButton!.ColorIndicatorBtnNotClickable();
+                app.view.enterQbitsView.enterAmplitudesConfirmationButton.ColorIndicatorBtnNotClickable();
             }
         }
         #endregion
@@ -367,28 +367,28 @@ namespace Quatabex.EnterQbits
 
     public class EnterQbitsView : CubeSimElement
     {
-        public CanvasGroup enterQubitsCanvasGroup = null!;
-        public Button enterAmplitudesConfirmationButton = null!;
-        public Button enterAmplitudesAbortButton = null!;
+        public CanvasGroup enterQubitsCanvasGroup;
+        public Button enterAmplitudesConfirmationButton;
+        public Button enterAmplitudesAbortButton;
         
-        public InputField qbit1_alpha = null!;
-        public InputField qbit1_beta = null!;
+        public InputField qbit1_alpha;
+        public InputField qbit1_beta;
         
-        public InputField qbit2_alpha = null!;
-        public InputField qbit2_beta = null!;
+        public InputField qbit2_alpha;
+        public InputField qbit2_beta;
 
-        public InputField qbit3_alpha = null!;
-        public InputField qbit3_beta = null!;
+        public InputField qbit3_alpha;
+        public InputField qbit3_beta;
 
-        public CanvasGroup qbit1_panel = null!;
+        public CanvasGroup qbit1_panel;
 
-        public CanvasGroup qbit2_panel = null!;
+        public CanvasGroup qbit2_panel;
 
-        public CanvasGroup qbit3_panel = null!;
+        public CanvasGroup qbit3_panel;
 
-        public RectTransform enterQbitsRect = null!;
+        public RectTransform enterQbitsRect;
 
-        public Toggle circuitToggle = null!;
+        public Toggle circuitToggle;
 
         // Start is called before the first frame update
         void Start()
