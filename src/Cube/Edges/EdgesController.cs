@@ -17,7 +17,6 @@ namespace Quatabex.Cube.Edges
 
         [HideInInspector]
         public LineRenderer[] lRenderers;
-        private LineRenderer tempRend;
 
         // e bool to contain information aout if it"s shakeing
         public bool shakingf;
@@ -37,8 +36,7 @@ namespace Quatabex.Cube.Edges
 
             for (int i = 0; i < lRendererObects.Length; i++)
             {
-                tempRend = lRendererObects[i].GetComponent<LineRenderer>();
-                lRenderers[i] = tempRend;
+                lRenderers[i] = lRendererObects[i].GetComponent<LineRenderer>();
             }
         }
 

@@ -30,10 +30,9 @@ namespace Quatabex.QuantumRegisterSimulation
 		/// <param name="g">Gate.</param>
 		public Matrix HandleTransformation(int mode, Gate g)
 		{
-			double[] L = new double[0];
-			L = CalculateTransformation(g);
+			double[] L = CalculateTransformation(g);
 
-			Matrix LMatrix = new Matrix(L,(int)Math.Sqrt((double)L.Length));
+			Matrix LMatrix = new Matrix(L,(int)Math.Sqrt(L.Length));
 
 			if(mode==1){
 				app.model.historizationModel.UnitaryTransformationHistory.Add(LMatrix);
@@ -130,13 +129,8 @@ namespace Quatabex.QuantumRegisterSimulation
 
 		private double[] DoTensorCircuitStep()
 		{
-			List<Matrix> matlist = new List<Matrix>();
-
-			var oldstate = app.model.qbitRegisterSimModel.CurrentRegisterStatePropabilities;
-
 			var firstOp = GetGatesOrdered().First();
 			var U = firstOp.UnitaryTransformationMatrix;
-			matlist.Add(U);
 			for(int i = 1; i < app.model.qbitRegisterSimModel.CircuitStep.Count;i++){
 				Matrix Us = GetGatesOrdered().ElementAt(i).UnitaryTransformationMatrix;
 				U = Matrix.BuildTensorProduct(U,Us); 
@@ -171,10 +165,8 @@ namespace Quatabex.QuantumRegisterSimulation
 
 		private void SetAllGatesId(){
 			Gate id = new Gate(new Matrix(UnitaryTransformationArrModel.id,2),1,"ID");
-			int[] arr = new int[1];
 			for(int i = 1; i <= app.model.qbitRegisterSimModel.NQbits;i++){
-				arr =  new int[1]{i};
-				id.QbitsAffected = arr;
+				id.QbitsAffected = new int[1]{i};
 				app.model.qbitRegisterSimModel.CircuitStep.Add(Gate.DeepCopyGate(id));
 			}
 		}

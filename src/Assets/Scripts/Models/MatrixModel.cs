@@ -115,12 +115,12 @@ namespace Quatabex.QuantumRegisterSimulation
 			if(nQbitRows>32) throw new UtilityFunctionsComponent.IllegalMatrixException("Target Matrix is containing to many Qbits! Maximum of 32 Qbits allowed. Found: "+nQbitRows);
 
 			// New Matrix
-			Matrix ret = new Matrix(1, (int)Math.Pow(2D, (double)nQbitRows));
+			Matrix ret = new Matrix(1, (int)Math.Pow(2D, nQbitRows));
 
 			var counter = 0;
 			int valIt = (33-nQbitRows);
 
-			for(uint i = 0; i<Math.Pow(2D,(double)nQbitRows); i++) {
+			for(uint i = 0; i<Math.Pow(2D,nQbitRows); i++) {
 				var it = 0; // should always match the targetMatrix.ValueSequence Index!
 				double curProb = 1D; // start with p_i=1, is multiply by k_i=i. value of prob. matrix
 				valIt = (33-nQbitRows);

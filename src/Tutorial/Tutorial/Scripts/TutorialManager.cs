@@ -85,8 +85,7 @@ namespace Quatabex.Tutorials
                 chapterSelection.transform.GetChild(0).GetChild(0).GetComponent<Localize>().localizationKey = tutModel.chapterButtonTags[i].ToString();
 
                 // add chapter opening listener
-                int index = 0;
-                index = i;
+                int index = i;
                 chapterSelection.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
                 {
                     ShowChapter(index);

@@ -157,12 +157,8 @@ namespace Quatabex.Tutorials
             float widthVP = 1400f;
             float heightVP = 1050f;
 
-            float widthResult = 0;
-            float heightResult = 0;
-
-
-            widthResult = (widthVP - widthBG) / 2;
-            heightResult = heightVP - heightBG;
+            float widthResult = (widthVP - widthBG) / 2;
+            float heightResult = heightVP - heightBG;
 
             Vector2 chapterFinalScale = new Vector2(widthResult, heightResult);
             Vector3 adjustPosition = new Vector3((widthResult * 0.5f) + tutSelectionSidebar.sizeDelta.x, 0f, 0f);
