@@ -70,6 +70,7 @@ namespace Quatabex.Tests
         [Theory]
         [InlineData("2")]
         [InlineData("abc")]
+        [InlineData("Sqrt(2++3)")]
         public void QbitAmplitudeOutOfRangeOrNotANumberIsMarkedRedAndRefused(string value)
         {
             using var session = new PlayerSession("Main");
@@ -138,13 +139,13 @@ namespace Quatabex.Tests
             Assert.Contains("DuplicateError: \"This name is already saved\"", output);
             Assert.Single(File.ReadAllLines(file));
 
-            output = session.Run("saveNameInput Mine", "EnterStatesController.SaveCurrentInputBtnOnClick");
-            Assert.Contains("allSavesDropdown: [Select Save... | Teleportation | Mine]", output);
-            Assert.Equal("Mine;0,35355.-0,61237.0.0.0.0.0,35355.-0,61237", File.ReadAllLines(file)[1]);
+            output = session.Run("saveNameInput Mine;1", "EnterStatesController.SaveCurrentInputBtnOnClick");
+            Assert.Contains("allSavesDropdown: [Select Save... | Teleportation | Mine;1]", output);
+            Assert.Equal("Mine;1;0,35355.-0,61237.0.0.0.0.0,35355.-0,61237", File.ReadAllLines(file)[1]);
 
             output = session.Run("EnterStatesController.DropdownIndexChanged 1", "EnterStatesController.DeleteSaveBtnOnClick", "EnterStatesController.DeleteSaveBtnOnClick");
-            Assert.Contains("allSavesDropdown: [Select Save... | Mine]", output);
-            Assert.Equal(new[] { "Mine;0,35355.-0,61237.0.0.0.0.0,35355.-0,61237" }, File.ReadAllLines(file));
+            Assert.Contains("allSavesDropdown: [Select Save... | Mine;1]", output);
+            Assert.Equal(new[] { "Mine;1;0,35355.-0,61237.0.0.0.0.0,35355.-0,61237" }, File.ReadAllLines(file));
             Assert.Contains("allSavesDropdown/Label: \"\" red", output);
 
             session.Run("NavBarController.SubMenuBtnQbit2", "NavBarController.SubMenuBtnEnterRegisterStates", "enterStatesAllStates 0 0,5",
@@ -331,7 +332,7 @@ namespace Quatabex.Tests
         {
             string data = Directory.CreateTempSubdirectory("quatabex").FullName;
             string config = Path.Combine(data, "config.txt");
-            string folder = Directory.CreateDirectory(Path.Combine(data, "export")).FullName;
+            string folder = Directory.CreateDirectory(Path.Combine(data, "ex=port")).FullName;
             using (var session = new PlayerSession("Main", data))
             {
                 Assert.EndsWith("openSCAD Library/simulation_output_files/", File.ReadAllLines(config).Single());

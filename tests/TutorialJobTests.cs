@@ -74,6 +74,7 @@ namespace Quatabex.Tests
             output = session.Run("EnterStatesController.LoadSaveBtnOnClick");
             Assert.Contains("Highlight State 8: shown", output);
             Assert.Contains("Highlight Load Btn: hidden", output);
+            Assert.DoesNotContain("Exception", session.Run("EnterStatesController.DeleteSaveBtnOnClick"));
 
             output = session.Run("TutorialManager.ShowChapter 3");
             Assert.Equal(new[] { 0.70711, 0, 0, 0, 0.5, 0, 0.35355, 0.35355 }, session.App.model.measureModel.measureRegisterStates);

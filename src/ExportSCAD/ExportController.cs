@@ -183,7 +183,7 @@ namespace Quatabex.ExportSCAD
 
 	        if (paths != null && paths.Length > 0)
 	        {
-		        if (UnityEngine.Application.platform == RuntimePlatform.LinuxPlayer)
+		        if (System.IO.Path.DirectorySeparatorChar == '/')
 		        {
 			        app.cfgComponent.SetNewExportPath(paths[0] + "/");
 		        }

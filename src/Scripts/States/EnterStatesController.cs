@@ -331,7 +331,8 @@ namespace Quatabex.EnterStates
                 }
 
                 currentSaves = File.ReadAllLines(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel.filename).ToList();
-                currentSaves.RemoveAt(saveIdx);
+                // the tutorial's example save is not in the file
+                if (saveIdx < currentSaves.Count) currentSaves.RemoveAt(saveIdx);
                 File.WriteAllLines(UnityEngine.Application.persistentDataPath + app.model.enterStatesModel.filename, currentSaves);
 
                 InitDropdown();
@@ -369,9 +370,10 @@ namespace Quatabex.EnterStates
             foreach (var save in currentSaves)
             {
                 var splittedString = save.Split(';');
-                tmp.name = splittedString[0];
+                // the values follow the last ';', a name may hold one
+                tmp.name = save.Contains(';') ? save.Substring(0, save.LastIndexOf(';')) : save;
 
-                splittedString = splittedString[1].Split('.');
+                splittedString = splittedString[splittedString.Length - 1].Split('.');
                 tmp.values = new string[splittedString.Length];
 
                 for (int i = 0; i < splittedString.Length; i++)

@@ -84,7 +84,7 @@ namespace Quatabex.Components.UtilityFunctions {
                             break;
                     }
                 } else {
-                    Debug.Log("Invalid number of elements found!");
+                    throw new FormatException("Invalid number of elements found!");
                 }
             } else {
                 return -1;

@@ -19,7 +19,7 @@ public class ConfigComponent : CubeSimElement
     
     void Start()
     {
-        if(UnityEngine.Application.platform == RuntimePlatform.LinuxPlayer)
+        if(Path.DirectorySeparatorChar == '/')
             {
                 defaultExportPath = UnityEngine.Application.dataPath + "/../../openSCAD Library/simulation_output_files/";
             }
@@ -80,7 +80,7 @@ public class ConfigComponent : CubeSimElement
     {
         foreach(string row in configFileContent)
         {
-            string[] tmpArray = row.Split("="[0]);
+            string[] tmpArray = row.Split("="[0], 2);
             if(tmpArray[0] == "exportPath")
             {
                 exportPath = tmpArray[1];

@@ -6,7 +6,7 @@ namespace Quatabex.Components
 public class StyleComponent : MonoBehaviour
 {
     public Font btnFont;
-    GameObject[] btn;
+    GameObject[] btn = new GameObject[0];
     void Start()
     {
         StyleButtons();
